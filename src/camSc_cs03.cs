@@ -150,7 +150,7 @@ public class camSc_cs03 : MonoBehaviour
                             // midpoint moves; otherwise the gesture pans.
                             if (Mathf.Abs(deltaMagnitudeDiff) > diffKA * Mathf.Abs(ATdistance))
                             {
-                                odvesZoom(deltaMagnitudeDiff * pinchKA);
+                                odvesZoom(-deltaMagnitudeDiff * pinchKA);
                             }
                             else
                             {
