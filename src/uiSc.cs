@@ -75,6 +75,7 @@ public class uiSc : MonoBehaviour
         showButAr[1].RegisterCallback<ClickEvent>(ev => UIbutSort(ev), TrickleDown.NoTrickleDown);
         //---------------
         fulBut.RegisterCallback<PointerDownEvent>(ev => UIfulButDown(ev), TrickleDown.TrickleDown);
+        fulBut.RegisterCallback<PointerUpEvent>(ev => UIfulButUp(ev), TrickleDown.TrickleDown);
 
         langButAr[0].AddToClassList("butLang-style");
         langButAr[1].AddToClassList("butLang-style");

@@ -117,6 +117,20 @@ public class JobTests
     }
 
     [Fact]
+    public void FullscreenButtonTogglesOnceUntilReArmed()
+    {
+        Run("down but_full", "down but_full");
+        Assert.True(Screen.fullScreen);
+        Run("up but_full");
+        Assert.Equal("butFulOn-style", Classes("but_full"));
+        Run("down but_full", "send FulFromHtm 1");
+        Assert.False(Screen.fullScreen);
+        Assert.Equal("butShow-style", Classes("but_full"));
+        Run("down but_full");
+        Assert.True(Screen.fullScreen);
+    }
+
+    [Fact]
     public void PitchIsClampedAndYawOnlyWhenLimYon()
     {
         Run("mouse 0 0 -100");
