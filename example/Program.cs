@@ -77,7 +77,11 @@ public static class Host
         string s = $"yaw {camTree.eulerAngles.y:F2} pitch {camTree.GetChild(0).localEulerAngles.x:F2} position {camTree.position}"
             + $" fov {camTree.GetChild(0).GetChild(0).GetChild(0).GetComponent<Camera>().fieldOfView:F2}\n"
             + $"active view {(rootPart.GetChild(0).gameObject.activeSelf ? 0 : 1)} fullScreen {Screen.fullScreen}\n";
-        foreach (string name in uiNames) { s += $"  {name} \"{((TextElement)Ui(name)).text}\" [{string.Join(" ", Ui(name).GetClasses())}]\n"; }
+        foreach (string name in uiNames)
+        {
+            VisualElement e = Ui(name);
+            s += $"  {name} \"{((TextElement)e).text}\" [{string.Join(" ", e.GetClasses())}]\n";
+        }
         return s;
     }
 
