@@ -12,8 +12,8 @@ public static class Host
 {
     static readonly string[] uiNames = { "lab_titul", "lab_popis", "lab_podpisy", "but_lang_cz", "but_lang_de", "but_lang_en", "but_show_skut", "but_show_proj", "but_full" };
 
-    /// <summary>Builds the scene, runs its first frame (the Starts) and returns the controller.</summary>
-    public static GameObject Build()
+    /// <summary>Builds the scene with the pitch child at the given angle, runs its first frame (the Starts) and returns the controller.</summary>
+    public static GameObject Build(float pitchDeg = 20)
     {
         Engine.NewScene();
         Screen.fullScreen = false;
@@ -22,7 +22,7 @@ public static class Host
         GameObject pitch = Child("pitch", camTree);
         Child("camera", Child("pan", pitch)).AddComponent<Camera>();
         camTree.transform.localRotation = Quaternion.Euler(0, 180, 0);
-        pitch.transform.localRotation = Quaternion.Euler(20, 0, 0);
+        pitch.transform.localRotation = Quaternion.Euler(pitchDeg, 0, 0);
         // Blank placeholders for the two views' models: 0 as built, 1 the 1888 proposal.
         GameObject rootPart = new GameObject("rootPart");
         Child("asBuilt", rootPart);
@@ -85,10 +85,10 @@ public static class Host
         return s;
     }
 
-    static void Main()
+    static void Main(string[] args)
     {
         CultureInfo.CurrentCulture = CultureInfo.InvariantCulture;
-        GameObject controller = Build();
+        GameObject controller = args.Length > 0 ? Build(float.Parse(args[0])) : Build();
         Console.Write(State(controller));
         for (string line; (line = Console.ReadLine()) != null;)
         {

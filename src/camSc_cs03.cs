@@ -80,7 +80,7 @@ public class camSc_cs03 : MonoBehaviour
         // scripts assume the same hierarchy.
         aktKamera = camTreeTr.transform.GetChild(0).transform.GetChild(0).transform.GetChild(0).GetComponent<Camera>();
         yDeg = camTreeTr.transform.eulerAngles.y;
-        xDeg = camTreeTr.transform.GetChild(0).transform.localEulerAngles.x;
+        xDeg = Mathf.DeltaAngle(0, camTreeTr.transform.GetChild(0).transform.localEulerAngles.x);
         endPanPos = camTreeTr.transform.position;
         // Pan box is centred on panStred with panLimit as full edge lengths, e.g. x 12 gives -6..6
         // around the centre.

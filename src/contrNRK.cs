@@ -20,7 +20,7 @@ public class contrNRK : MonoBehaviour
 
         camIniStav[0] = camTr.transform.position;
         camIniStav[1].x = camTr.transform.rotation.eulerAngles.y;
-        camIniStav[1].y = camTr.transform.GetChild(0).transform.localRotation.eulerAngles.x;
+        camIniStav[1].y = Mathf.DeltaAngle(0, camTr.transform.GetChild(0).transform.localRotation.eulerAngles.x);
         // Stored as a tangent to match endZoomOdves in camSc_cs03.
         camIniStav[1].z = Mathf.Tan(Mathf.Deg2Rad * hlavCam.fieldOfView / 2);
 

@@ -9,7 +9,7 @@ using Xunit;
 /// </summary>
 public class JobTests
 {
-    readonly GameObject controller = Host.Build();
+    GameObject controller = Host.Build();
     camSc_cs03 Cam => controller.GetComponent<camSc_cs03>();
     Transform Tree => Cam.camTreeTr;
     float Fov => Tree.GetChild(0).GetChild(0).GetChild(0).GetComponent<Camera>().fieldOfView;
@@ -84,6 +84,12 @@ public class JobTests
         Near(20, Tree.GetChild(0).localEulerAngles.x);
         Near(Vector3.zero, Tree.position);
         Near(60, Fov);
+        // A start pitch looking up, inside rotLimit, is kept as it is and restored.
+        controller = Host.Build(-3);
+        Run("frames 300");
+        Near(357, Tree.GetChild(0).localEulerAngles.x);
+        Run("mouse 0 0 -10", "send ResetIniCamPos", "frames 300");
+        Near(357, Tree.GetChild(0).localEulerAngles.x);
     }
 
     [Fact]
