@@ -12,7 +12,7 @@ public class camSc_cs03 : MonoBehaviour
     [Tooltip("rychlost koef - nasobi se posunem mysi")]
      public float panSpeed = 0.5f;
     [Tooltip("pozice stredu")]
-     public Vector3 panStred = new Vector3(0, 0, 0);
+     public Vector3 panStred = Vector3.zero;
     [Tooltip("velikost kvadru uvnitr ktereho se pohybuje CamTree")]
      public Vector3 panLimit = new Vector3(12, 10, 6);
     [Tooltip("tlumeni dobehu")]
@@ -209,7 +209,7 @@ public class camSc_cs03 : MonoBehaviour
     Vector3 myskaXY() {   //MouseInput
         if (Input.GetMouseButton(0)){ return new Vector3(Input.GetAxis("Mouse X"), Input.GetAxis("Mouse Y"), 1); }
         if (Input.GetMouseButton(2)){ return new Vector3(Input.GetAxis("Mouse X"), Input.GetAxis("Mouse Y"), 2); }
-        return new Vector3(0, 0, 0.0f);
+        return Vector3.zero;
     }
 
     float myskaWheel() { 
@@ -220,7 +220,7 @@ public class camSc_cs03 : MonoBehaviour
         // Negated and scaled by sweeKA so a swipe turns the view the opposite way to mouse
         // orbiting.
         if (Input.GetTouch(0).phase == TouchPhase.Moved) { return new Vector3(-sweeKA*Input.touches[0].deltaPosition.x , -sweeKA*Input.touches[0].deltaPosition.y, 1);}
-        return new Vector3(0, 0, 0.0f);
+        return Vector3.zero;
     }
 
 
